@@ -1,0 +1,77 @@
+using UnityEngine;
+
+public class PersonSpeak : MonoBehaviour
+{
+    [SerializeField] AudioClip[] voice_EatSomething;
+    [SerializeField] AudioClip[] voice_Hurt;
+    [SerializeField] AudioClip[] voice_Kill;
+    [SerializeField] AudioClip[] voice_Normal;
+
+    AudioClip nowAudioClip;
+
+    /// <summary>
+    /// Requests made while a line is pending or playing are dropped, not queued.
+    /// </summary>
+    bool isSpeaking = false;
+
+    void SpeakEnd()
+    {
+        isSpeaking = false;
+    }
+
+    public void StopSpeak()
+    {
+        // Cancels only a play that has not started yet; a clip already playing keeps going.
+        isSpeaking = false;
+        CancelInvoke("DelayPlay");
+    }
+
+    public void PlayEatSomething()
+    {
+        if (!isSpeaking)
+        {
+            isSpeaking = true;
+            // The int overload excludes the upper bound; an empty array still throws here.
+            nowAudioClip = voice_EatSomething[Random.Range(0, voice_EatSomething.Length)];
+            Invoke("DelayPlay", 0.5f);
+        }
+    }
+
+    public void PlayHurt()
+    {
+        if (!isSpeaking)
+        {
+            isSpeaking = true;
+            nowAudioClip = voice_Hurt[Random.Range(0, voice_Hurt.Length)];
+            Invoke("DelayPlay", 0.5f);
+        }
+    }
+
+    public void PlayKill()
+    {
+        if (!isSpeaking)
+        {
+            isSpeaking = true;
+            nowAudioClip = voice_Kill[Random.Range(0, voice_Kill.Length)];
+            Invoke("DelayPlay", 0.5f);
+        }
+    }
+
+    public void PlayNormal()
+    {
+        if (!isSpeaking)
+        {
+            isSpeaking = true;
+            nowAudioClip = voice_Normal[Random.Range(0, voice_Normal.Length)];
+            Invoke("DelayPlay", 0.5f);
+        }
+    }
+
+    void DelayPlay()
+    {
+        // Played at the world origin, not at the speaker.
+        AudioSource.PlayClipAtPoint(nowAudioClip, Vector3.zero);
+        // Allows the next line only after the clip's full length.
+        Invoke("SpeakEnd", nowAudioClip.length);
+    }
+}
