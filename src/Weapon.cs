@@ -525,7 +525,7 @@ public class Weapon : Photon.PunBehaviour
     private void ReadyThrowGrenade()
     {
         Vector3 eulerAngles = firePoint.eulerAngles;
-        eulerAngles.y = 0;
+        eulerAngles.x = 0;
         ThrowGrenade(firePoint.position, eulerAngles, Mathf.RoundToInt(damage * (int)(human.humanProperty.weaponAtkPercent) * 0.01f),
                     (int)human.humanProperty.critPercent, (int)human.humanProperty.critDamagePercent, (int)human.humanProperty.GetSkillTypeValue(SkillType.Poison),
                     (int)human.humanProperty.GetSkillTypeValue(SkillType.Ice));

@@ -1,0 +1,10 @@
+public enum GameBroadcastEventType
+{
+    SurvivorBeKilledWithGunDown,
+    SurvivorBeKilledWithExplosion,
+    SurvivorDrowningBeKilledWithPoison,
+    SurvivorDrowned,
+    ACertainAreaIsFierceFighting,
+    SuppliesHaveBeenPutToTheSafetyPoint,
+    SupplyPlaneCrashedInACertainAreaALargeNumberOfScatteredSupplies
+}
