@@ -68,8 +68,6 @@ public class GameItemEffect : MonoBehaviour
 
 	private void Update()
 	{
-		// Nothing in this class sets visible, so rotation runs only after visible is set from
-		// outside.
 		if (this.visible)
 		{
 			GameItemEffect.Effect effect = this.effect;
@@ -88,6 +86,16 @@ public class GameItemEffect : MonoBehaviour
 				break;
 			}
 		}
+	}
+
+	private void OnBecameVisible()
+	{
+		this.visible = true;
+	}
+
+	private void OnBecameInvisible()
+	{
+		this.visible = false;
 	}
 
 	public void Play()

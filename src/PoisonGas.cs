@@ -422,12 +422,11 @@ public class PoisonGas : Photon.PunBehaviour
             poisonGasTextures_Safe.SetStep(safeAreaStep - 1);
             Debug.Log("safeAreaStep1 : " + safeAreaStep);
             // Warnings for thresholds at or beyond the pause length are pre-marked as shown,
-            // because that time has already passed when the pause begins. wasShow45 is not
-            // re-armed here.
+            // because that time has already passed when the pause begins.
             if (safeAreaStep != 1)
             {
                 Debug.Log("safeAreaStep2 : " + safeAreaStep);
-                if (pauseTimeOfStep[safeAreaStep - 2] < 60)
+                if (pauseTimeOfStep[safeAreaStep - 2] > 60)
                 {
                     wasShow60 = false;
                     Debug.Log("wasShow60 = false");
@@ -437,11 +436,15 @@ public class PoisonGas : Photon.PunBehaviour
                     Debug.Log("wasShow60 = true");
                     wasShow60 = true;
                 }
-                if (pauseTimeOfStep[safeAreaStep - 2] < 30)
+                if (pauseTimeOfStep[safeAreaStep - 2] > 45)
+                    wasShow45 = false;
+                else
+                    wasShow45 = true;
+                if (pauseTimeOfStep[safeAreaStep - 2] > 30)
                     wasShow30 = false;
                 else
                     wasShow30 = true;
-                if (pauseTimeOfStep[safeAreaStep - 2] < 15)
+                if (pauseTimeOfStep[safeAreaStep - 2] > 15)
                     wasShow15 = false;
                 else
                     wasShow15 = true;
