@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.Chat;
 
 /// <summary>
@@ -85,14 +84,4 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 			}
 		}
 	}
-
-	// The rest of the listener: nothing in the game reacts to these.
-	public void DebugReturn (DebugLevel level, string message) { }
-	public void OnDisconnected () { }
-	public void OnConnected () { }
-	public void OnChatStateChange (ChatState state) { }
-	public void OnPrivateMessage (string sender, object message, string channelName) { }
-	public void OnSubscribed (string[] channels, bool[] results) { }
-	public void OnUnsubscribed (string[] channels) { }
-	public void OnStatusUpdate (string user, int status, bool gotMessage, object message) { }
 }

@@ -9,15 +9,7 @@ namespace ExitGames.Client.Photon.Chat
 
     public interface IChatClientListener
     {
-        void DebugReturn(DebugLevel level, string message);
-        void OnDisconnected();
-        void OnConnected();
-        void OnChatStateChange(ChatState state);
         void OnGetMessages(string channelName, string[] senders, object[] messages);
-        void OnPrivateMessage(string sender, object message, string channelName);
-        void OnSubscribed(string[] channels, bool[] results);
-        void OnUnsubscribed(string[] channels);
-        void OnStatusUpdate(string user, int status, bool gotMessage, object message);
     }
 
     public class AuthenticationValues
@@ -41,8 +33,6 @@ namespace ExitGames.Client.Photon.Chat
         {
             UserId = authValues == null ? string.Empty : authValues.UserId;
             State = ChatState.ConnectedToFrontEnd;
-            pending.Enqueue(() => listener.OnChatStateChange(ChatState.ConnectedToFrontEnd));
-            pending.Enqueue(() => listener.OnConnected());
             return true;
         }
 
@@ -59,8 +49,6 @@ namespace ExitGames.Client.Photon.Chat
                 if (!channels.ContainsKey(c)) channels[c] = new List<ChatClient>();
                 if (!channels[c].Contains(this)) channels[c].Add(this);
             }
-            bool[] results = Array.ConvertAll(channelNames, c => true);
-            pending.Enqueue(() => listener.OnSubscribed(channelNames, results));
             return true;
         }
 
@@ -69,7 +57,6 @@ namespace ExitGames.Client.Photon.Chat
             if (State != ChatState.ConnectedToFrontEnd) return false;
             foreach (string c in channelNames)
                 if (channels.ContainsKey(c)) channels[c].Remove(this);
-            pending.Enqueue(() => listener.OnUnsubscribed(channelNames));
             return true;
         }
 
