@@ -23,8 +23,8 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-        public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
+        public static void LogError(object message) { EngineHost.errors.Add(new Exception(message.ToString())); Console.Error.WriteLine("Error: " + message); }
+        public static void LogException(Exception exception) { EngineHost.errors.Add(exception); Console.Error.WriteLine("Exception: " + exception); }
     }
 
     // Saved settings, kept in a text file (one "type key value" line each) so they last between runs.
