@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The top-down orthographic camera: follows its target and sets its size by mode (plane and
-/// parachute, ground, car, sniper rifle scope).
+/// The top-down orthographic camera at a fixed height: follows its target across the map and sets
+/// its size by mode (plane and parachute, ground, car, sniper rifle scope).
 /// </summary>
 public class GameCamera : MonoBehaviour
 {
@@ -97,9 +97,10 @@ public class GameCamera : MonoBehaviour
 		}
 		myCamera.orthographicSize = size;
 
+		//只跟随目标的水平位置，高度固定（毒气等按相机高度摆放）
 		if (target != null)
 		{
-			transform.position = target.position + offset;
+			transform.position = new Vector3(target.position.x + offset.x, offset.y, target.position.z + offset.z);
 		}
 	}
 }
