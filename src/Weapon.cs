@@ -520,7 +520,7 @@ public class Weapon : Photon.PunBehaviour
     }
 
     /// <summary>
-    /// Yaw is zeroed, so the grenade always flies along world yaw 0 with the aim's pitch and roll.
+    /// Pitch is zeroed, so the grenade flies level along the aim.
     /// </summary>
     private void ReadyThrowGrenade()
     {
