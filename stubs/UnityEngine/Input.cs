@@ -35,9 +35,7 @@ namespace UnityEngine
 
         public static int touchCount { get { return touchList.Count; } }
         public static Touch[] touches { get { return touchList.ToArray(); } }
-        public static Touch GetTouch(int index) { return touchList[index]; }
         public static bool GetKeyDown(KeyCode key) { return thisFrame.Contains(key); }
-        public static bool GetKey(KeyCode key) { return thisFrame.Contains(key); }
         public static bool GetMouseButton(int button) { return mouseNow[button]; }
         public static bool GetMouseButtonDown(int button) { return mouseNow[button] && !mouseBefore[button]; }
         public static bool GetMouseButtonUp(int button) { return !mouseNow[button] && mouseBefore[button]; }

@@ -87,11 +87,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { Params[name] = value; }
         public void SetFloat(string name, float value) { Params[name] = value; }
         public void SetInteger(string name, int value) { Params[name] = value; }
-        public void SetTrigger(string name) { Params[name] = true; }
-        public void ResetTrigger(string name) { Params[name] = false; }
-        public bool GetBool(string name) { return Get<bool>(name); }
         public float GetFloat(string name) { return Get<float>(name); }
-        public int GetInteger(string name) { return Get<int>(name); }
     }
 
     // Plays for its duration (or until stopped when looping); emits nothing.
