@@ -132,6 +132,18 @@ public class GasBombingFeedTests
 	}
 
 	[Fact]
+	public void Every_pause_says_again_when_forty_five_seconds_are_left ()
+	{
+		World.BigWorld ();
+		ClockAt (160f);
+		HostFrames.RunFrame ();
+		Assert.Contains ("距离下一次毒雾收缩还有45秒", Feed ());
+		HostFrames.RunSeconds (75.5f);
+		Assert.Contains ("距离下一次毒雾收缩还有45秒", Feed ());
+		World.NoErrors ();
+	}
+
+	[Fact]
 	public void Outside_the_gas_the_local_human_is_warned_and_loses_hp_each_second_until_it_dies_of_it ()
 	{
 		Vector3 outside = new Vector3 (-900f, 0f, -900f);
