@@ -373,8 +373,12 @@ public class Backpack : Photon.PunBehaviour
 		humanProperty.maxHp += sign * equipment.maxHp;
 		if (sign > 0) {
 			humanProperty.nowHp += equipment.maxHp;
-		} else if ((int)humanProperty.nowHp > (int)humanProperty.maxHp) {
-			humanProperty.nowHp = humanProperty.maxHp;
+		} else if ((int)humanProperty.nowHp > 0) {
+			// Takes off what picking it up added, but leaves the human alive.
+			humanProperty.nowHp -= equipment.maxHp;
+			if (humanProperty.nowHp < 1) {
+				humanProperty.nowHp = 1;
+			}
 		}
 		humanProperty.defensePercent += sign * equipment.defensePercent;
 		humanProperty.moveSpeedPercent += sign * equipment.moveSpeedPercent;

@@ -44,6 +44,7 @@ public class Car : Photon.PunBehaviour
 
 	public void Initialized (int viewID)
 	{
+		id = viewID;
 		nowHp = maxHp;
 		beDestroy = false;
 

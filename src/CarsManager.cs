@@ -11,12 +11,9 @@ public class CarsManager : MonoBehaviour
 
 	/// <summary>
 	/// A plain (not network) instance: the create point gives it the view id every client agrees on.
-	/// Its Car.id is the car number.
 	/// </summary>
 	public GameObject InstantiateCar (int index, Vector3 position, Quaternion rotation)
 	{
-		GameObject car = Instantiate (cars [index], position, rotation);
-		car.GetComponent<Car> ().id = index;
-		return car;
+		return Instantiate (cars [index], position, rotation);
 	}
 }

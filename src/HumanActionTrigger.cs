@@ -129,6 +129,7 @@ public class HumanActionTrigger : MonoBehaviour {
                         if (!isShowingGetOnCarButton && Time.time - lastGetOffCarTime >= 2) {
 
                             isShowingGetOnCarButton = true;
+                            isShowingCarWasFullButton = false;
                             human.GetComponent<HumanPlayerControl>().gameItemButtonCenter.ShowGetOnCarButton();
                         }
                     }

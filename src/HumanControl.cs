@@ -84,10 +84,9 @@ public class HumanControl : MonoBehaviour {
                 //傘兵模式
                 else {
 
-                    // Only the positive side is capped at 30; negative values pass through
-                    // uncapped.
-                    realMoveDirection.x = (moveDirection.x * 50) > 30 ? 30 : moveDirection.x * 50;
-                    realMoveDirection.z = (moveDirection.z * 50) > 30 ? 30 : moveDirection.z * 50;
+                    // Both sides are capped at 30.
+                    realMoveDirection.x = Mathf.Clamp(moveDirection.x * 50, -30, 30);
+                    realMoveDirection.z = Mathf.Clamp(moveDirection.z * 50, -30, 30);
 
                     if (characterController.isGrounded) {
 

@@ -18,16 +18,13 @@ public class HumanPhotonVoice : MonoBehaviour
 
 	/// <summary>
 	/// The local player speaks in the audio group of its team, so only teammates hear it. The group
-	/// is worked out from the team id the same way on every client (0 is everyone, so 1 to 255).
+	/// is worked out from the leader's id in the team id ("Team" + id) the same way on every client
+	/// (0 is everyone, so 1 to 255).
 	/// </summary>
 	public void SetTeamVoice ()
 	{
-		int sum = 0;
-		string teamID = PlayerInformation.MyTeamID;
-		for (int i = 0; i < teamID.Length; i++) {
-			sum += teamID [i];
-		}
-		recorder.AudioGroup = (byte)(sum % 255 + 1);
+		int leaderID = int.Parse (PlayerInformation.MyTeamID.Substring ("Team".Length));
+		recorder.AudioGroup = (byte)(leaderID % 255 + 1);
 	}
 
 	public void Transmit (bool b)

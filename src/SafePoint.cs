@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The marker of the safe area's centre; PoisonGas moves it with the gas each frame.
+/// The marker of the safe area's centre.
 /// </summary>
 public class SafePoint : MonoBehaviour
 {

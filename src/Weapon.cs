@@ -364,6 +364,7 @@ public class Weapon : Photon.PunBehaviour
     /// </summary>
     public void Reload(int _buttonNum)
     {
+        buttonNum = _buttonNum;
         if (bandolierAmmunitionQuantity != ammunitionQuantityPerBandolier)
         {
             reloading = true;
@@ -495,7 +496,7 @@ public class Weapon : Photon.PunBehaviour
             ownAmmunitionQuantity--;
         }
         ak47ShotCount--;
-        if (ak47ShotCount > 0)
+        if (ak47ShotCount > 0 && (!human.isMine || bandolierAmmunitionQuantity > 0))
         {
             Invoke("AK47Shot", 0.1f);
         }

@@ -12,10 +12,15 @@ public class CarsTests
 
 	static bool Walking { get { return World.Find<Joystick> ("HumanJoystick") != null; } }
 
-	/// <summary>The first car of that number the match made (the create points' view ids start at 500).</summary>
+	/// <summary>The cars of that number the match made, in view id order (the create points' view ids start at 500).</summary>
+	static Car[] Cars (int number)
+	{
+		return Enumerable.Range (500, 16).Select (PhotonView.Find).Where (v => v != null).Select (v => v.GetComponent<Car> ()).Where (c => c.name == "Car" + number + "(Clone)").ToArray ();
+	}
+
 	static Car FirstCar (int number)
 	{
-		return Enumerable.Range (500, 16).Select (PhotonView.Find).Where (v => v != null).Select (v => v.GetComponent<Car> ()).First (c => c.id == number);
+		return Cars (number) [0];
 	}
 
 	static GameObject Label (Car car)
@@ -82,14 +87,14 @@ public class CarsTests
 		World.BigWorld ();
 		RandomCarsCreatePoint[] points = World.Find<CreateManager> ("CreateManager").GetComponentsInChildren<RandomCarsCreatePoint> ();
 		Car[] cars = Object.FindObjectsOfType<Car> ();
-		Assert.Contains (cars, c => c.id == 2);
-		Assert.Contains (cars, c => c.id == 18);
+		Assert.Contains (cars, c => c.name == "Car2(Clone)");
+		Assert.Contains (cars, c => c.name == "Car18(Clone)");
 		foreach (Car car in cars) {
 			int viewID = car.photonView.viewID;
 			Assert.Equal (points [viewID - 500].transform.position, car.transform.position);
 			Assert.Equal (car.photonView, PhotonView.Find (viewID));
 			Assert.Equal (viewID, car.GetComponentInChildren<SycObj> ().viewID);
-			Assert.Equal ("Car" + car.id + "(Clone)", car.name);
+			Assert.Equal (viewID, car.id);
 			Assert.Equal (0, car.HasEnptySeat ());
 		}
 		World.NoErrors ();
@@ -129,6 +134,23 @@ public class CarsTests
 		Assert.Null (last.nowCar);
 		Assert.True (Buttons.getOnCarButton.activeSelf);
 		Assert.False (Buttons.carWasFullButton.activeSelf);
+		World.NoErrors ();
+	}
+
+	[Fact]
+	public void ACarThatFillsUpAgainShowsTheCarFullButtonAgain ()
+	{
+		World.BigWorld ();
+		Car car = FirstCar (2);
+		Rider (2, car);
+		Human last = Rider (3, car);
+		NextTo (car);
+		PhotonServer.DeliverRPC (car.photonView, "GetOffCar_RequestToMasterClient", 3, 1, last.photonView.viewID);
+		HostFrames.RunFrame ();
+		PhotonServer.DeliverRPC (car.photonView, "GetOnCar_RequestToMasterClient", 3, last.photonView.viewID);
+		HostFrames.RunFrame ();
+		Assert.True (Buttons.carWasFullButton.activeSelf);
+		Assert.False (Buttons.getOnCarButton.activeSelf);
 		World.NoErrors ();
 	}
 
@@ -256,6 +278,19 @@ public class CarsTests
 		HostFrames.RunSeconds (0.5f);
 		Assert.Equal (hp, (int)Assert.Single (PhotonServer.sentRPCs, r => r.method == "RPCCarHit").args [0]);
 		Assert.False (car.beDestroy);
+		World.NoErrors ();
+	}
+
+	[Fact]
+	public void ARidersShotsHitAnotherCarOfTheSameNumber ()
+	{
+		World.BigWorld ();
+		Car[] cars = Cars (2);
+		Human me = OnCar (cars [0]);
+		Car other = cars [1];
+		GamePool.bulletPool.Spawn (other.transform.position + new Vector3 (0f, 1f, -10f), Vector3.zero).GetComponent<Bullet> ().Active ("1", "Team1", me.GetCarID (), DeathCauses.AK47, 40, 0, 150, 0, 0);
+		HostFrames.RunSeconds (0.5f);
+		Assert.Equal (other.photonView.viewID, Assert.Single (PhotonServer.sentRPCs, r => r.method == "RPCCarHit").viewID);
 		World.NoErrors ();
 	}
 

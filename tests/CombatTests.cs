@@ -165,6 +165,22 @@ public class CombatTests
 		World.NoErrors ();
 	}
 
+	[Fact]
+	public void AnUnfiredWeaponReloadedFromItsSlotShowsItsCountOnThatSlotsButton ()
+	{
+		Fight ();
+		Give (GameItemName.GatlingGun, 10);
+		string pistol = Count (0);
+		Buttons.PressButton (1);
+		Buttons.DragOverButtonOnReload ();
+		Buttons.ReleaseButton (1);
+		Buttons.DragOutButtonOnReload ();
+		HostFrames.RunSeconds (5f);
+		Assert.Equal (pistol, Count (0));
+		Assert.Equal ("10/10", Count (1));
+		World.NoErrors ();
+	}
+
 	// ---------------------------------------------------------------- firing
 
 	[Theory]
@@ -190,6 +206,19 @@ public class CombatTests
 		Assert.Equal (explosives, Active<Rocket> () + Active<Grenade> ());
 		SentRPC shot = PhotonServer.sentRPCs.Single (r => r.method == "RPCOpenFire");
 		Assert.Equal (new object[] { slot, me.humanFireControlSystem.body.forward, (int)weapon }, shot.args);
+		World.NoErrors ();
+	}
+
+	[Fact]
+	public void AnAK47BurstEndsWithTheLastRound ()
+	{
+		me = World.Landed (new Vector3 (2000f, 0f, 2000f));
+		HostFrames.RunSeconds (1.5f);
+		Give (GameItemName.AK47, 1);
+		Tap (1);
+		HostFrames.RunSeconds (0.6f);
+		Assert.Equal (1, Active<Bullet> ());
+		Assert.Equal (string.Empty, Count (1));
 		World.NoErrors ();
 	}
 

@@ -160,6 +160,28 @@ public class ItemsTests
 	}
 
 	[Fact]
+	public void TakingEquipmentOffTakesBackTheHpItAddedButLeavesTheHumanAlive ()
+	{
+		World.BigWorld ();
+		GameItem item = Spawned (g => g.equipment != null && g.equipment.maxHp > 0);
+		Human me = NextTo (item);
+		HumanProperty p = me.humanProperty;
+		p.nowHp = 73;
+		Pick ();
+		Assert.Equal (73 + item.equipment.maxHp, (int)p.nowHp);
+		Buttons.UnloadEquipment (0);
+		HostFrames.RunFrames (2);
+		Assert.Equal (73, (int)p.nowHp);
+		Pick ();
+		p.nowHp = 5;
+		Buttons.UnloadEquipment (0);
+		HostFrames.RunFrames (2);
+		Assert.Equal (1, (int)p.nowHp);
+		Assert.False (me.dead);
+		World.NoErrors ();
+	}
+
+	[Fact]
 	public void TappingAHealSlotHealsAndCountsItDownButNotAtFullHealthOrWhenEmpty ()
 	{
 		World.BigWorld ();

@@ -23,15 +23,15 @@ public class MatchStartTests
 
 	static void Team (string leader, string member)
 	{
-		PlayerInformation.MyTeamID = "T";
-		TeamInfosManager.myTeamInfo = new TeamInfo (leader, "L", "T", "C");
+		PlayerInformation.MyTeamID = "Team" + leader;
+		TeamInfosManager.myTeamInfo = new TeamInfo (leader, "L", "Team" + leader, "TeamChannel" + leader);
 		TeamInfosManager.myTeamInfo.AddPlayer (member, "M");
 	}
 
 	/// <summary>A finger on the move stick pushed right (UI camera: half height 1 = 360 px, centre of the screen at 0).</summary>
-	static void Stick (TouchPhase phase)
+	static void Stick (TouchPhase phase, float right = 0.25f)
 	{
-		Vector3 w = World.Find<Joystick> ("HumanJoystick").joystick_Texture1.position + Vector3.right * 0.25f;
+		Vector3 w = World.Find<Joystick> ("HumanJoystick").joystick_Texture1.position + Vector3.right * right;
 		Input.touchList.Clear ();
 		Input.touchList.Add (new Touch { position = new Vector2 (640f + w.x * 360f, 360f + w.y * 360f), phase = phase });
 	}
@@ -290,6 +290,20 @@ public class MatchStartTests
 		Assert.Equal (30f, CameraSize ());
 		Assert.Equal (7, Object.FindObjectsOfType<GameItemButton> ().Length);
 		Assert.Equal (1, Sent ("Ground"));
+		World.NoErrors ();
+	}
+
+	[Fact]
+	public void Parachute_SteeringLeftIsCappedAsSteeringRightIs ()
+	{
+		Human me = World.BigWorld ();
+		World.Find<GameItemButtonCenter> ("GameButtonCenter").Parachuting ();
+		HostFrames.RunSeconds (2f);
+		Stick (TouchPhase.Began, -0.25f);
+		HostFrames.RunSeconds (3f); //the stick's pull blends in
+		Vector3 p = me.transform.position;
+		HostFrames.RunSeconds (1f);
+		Assert.InRange (me.transform.position.x - p.x, -31f, -29f);
 		World.NoErrors ();
 	}
 

@@ -204,6 +204,20 @@ public class NetworkTeamsChatVoiceTests
 	}
 
 	[Fact]
+	public void Teams_of_one_room_speak_in_different_voice_groups ()
+	{
+		Human me = World.BigWorld ();
+		PhotonVoiceRecorder recorder = me.GetComponent<PhotonVoiceRecorder> ();
+		byte[] groups = new[] { "Team11", "Team20" }.Select (t => {
+			PlayerInformation.MyTeamID = t;
+			me.FindMyTeam (t);
+			return recorder.AudioGroup;
+		}).ToArray ();
+		Assert.NotEqual (groups [0], groups [1]);
+		World.NoErrors ();
+	}
+
+	[Fact]
 	public void Voice_transmit_and_mute_turn_each_other_off_are_saved_for_the_next_match_and_reach_every_humans_voice ()
 	{
 		Human me = World.BigWorld ();
