@@ -368,13 +368,15 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void WalkingOffTheMapDrownsTheLocalHumanOnceItFallsBelowTheWorld ()
+	public void WalkingOffTheMapsEdgeWithTheMoveStickFallsAndDrownsTheLocalHuman ()
 	{
-		Fight ();
-		EngineHost.groundHeight = -10000f;
-		HostFrames.RunSeconds (4.5f);
+		me = World.Landed (new Vector3 (4995f, 0f, 2000f)); //the ground ends at x 5000
+		Vector3 stick = World.Find<Joystick> ("HumanJoystick").joystick_Texture1.position + Vector3.right * 0.25f;
+		Input.touchList.Add (new Touch { position = new Vector2 (640f + stick.x * 360f, 360f + stick.y * 360f), phase = TouchPhase.Began });
+		HostFrames.RunSeconds (1.5f);
+		Assert.True (me.transform.position.y < -1f);
 		Assert.False (me.dead);
-		HostFrames.RunSeconds (2f);
+		HostFrames.RunSeconds (6f);
 		Assert.True (me.dead);
 		Assert.Contains (" 被淹死了", Feed);
 		World.NoErrors ();

@@ -72,13 +72,19 @@ public class ItemsTests
 	}
 
 	[Fact]
-	public void ItemsFloatUpAndSpinOnlyWhileTheGameCameraSeesThem ()
+	public void ItemsBobUpAndDownAndSpinOnlyWhileTheGameCameraSeesThem ()
 	{
 		World.BigWorld ();
 		Transform near = Child<Transform> (Create.FindGameItem (27), "Model"), far = Child<Transform> (Create.FindGameItem (28), "Model");
 		Human me = NextTo (Create.FindGameItem (27));
-		HostFrames.RunSeconds (1f);
-		Assert.Equal (0.3f, near.localPosition.y, 3);
+		float[] heights = Enumerable.Range (0, 250).Select (i => { //5 s
+			HostFrames.RunFrame ();
+			return near.localPosition.y;
+		}).ToArray ();
+		int turns = Enumerable.Range (1, 248).Count (i => (heights [i] - heights [i - 1]) * (heights [i + 1] - heights [i]) < 0f);
+		Assert.Equal (0.3f, heights.Max (), 2);
+		Assert.Equal (0f, heights.Min (), 2);
+		Assert.InRange (turns, 4, 6); //a turn each second
 		Assert.InRange (near.localEulerAngles.y, 45f, 135f);
 		Assert.Equal (0f, far.localEulerAngles.y);
 		me.transform.position = far.position + new Vector3 (1.5f, -0.5f, 0f);

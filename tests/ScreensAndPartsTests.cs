@@ -176,9 +176,11 @@ public class ScreensAndPartsTests
 		PersonSpeak speak = Part<PersonSpeak> ("voice_Kill", new[] { AudioClip.Create ("Kill", 1.5f) }, "voice_Hurt", new[] { AudioClip.Create ("Hurt", 1f) });
 		speak.PlayKill ();
 		HostFrames.RunSeconds (0.6f);
+		AudioSource line = Object.FindObjectsOfType<AudioSource> ().Single (s => s.isPlaying && s.clip.name == "Kill");
 		speak.PlayHurt ();
 		Assert.False (speak.IsInvoking ("DelayPlay"));
 		HostFrames.RunSeconds (1.5f);
+		Assert.True (line == null);
 		speak.PlayHurt ();
 		Assert.True (speak.IsInvoking ("DelayPlay"));
 		World.NoErrors ();
@@ -206,7 +208,7 @@ public class ScreensAndPartsTests
 	public void Audio_WinLabelRevealsItsCaptionPieceByPiece ()
 	{
 		World.Fresh ();
-		WinLabel win = Part<WinLabel> ();
+		WinLabel win = Part<WinLabel> ("sound", AudioClip.Create ("Win", 0.5f));
 		UILabel label = win.gameObject.AddComponent<UILabel> ();
 		EngineHost.SetField (win, "win_UILabel", label);
 		win.Active ();

@@ -31,7 +31,15 @@ namespace UnityEngine
         // True while the clip plays: until its length has passed at this pitch, or until stopped when looping.
         public bool isPlaying { get { return playing && !paused && (loop || Elapsed < clip.length); } }
 
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+        // A temporary object at the point with a source playing the clip, gone after the clip's length.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            GameObject g = new GameObject("One shot audio");
+            g.transform.position = position;
+            AudioSource source = g.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.Play();
+            Destroy(g, clip.length);
+        }
     }
 }

@@ -25,13 +25,27 @@ namespace UnityEngine
         [NonSerialized] bool grounded;
         public bool isGrounded { get { return grounded; } }
 
-        // Moves by motion; the ground (EngineHost.groundHeight) stops it and makes it grounded.
+        // Moves by motion; the top of a solid box collider under it (the scene's ground) stops it and
+        // makes it grounded; with none under it, it keeps falling.
         public CollisionFlags Move(Vector3 motion)
         {
             if (!enabled || !go.Live) return CollisionFlags.None;
             Vector3 p = transform.position + motion;
-            grounded = p.y <= EngineHost.groundHeight;
-            if (grounded) p.y = EngineHost.groundHeight;
+            float ground = float.NegativeInfinity;
+            foreach (GameObject g in EngineHost.objects)
+            {
+                if (!g.Live) continue;
+                foreach (Component c in g.components)
+                {
+                    if (!(c is BoxCollider box) || !box.enabled || box.isTrigger) continue;
+                    Vector3 center = g.transform.TransformPoint(box.center), half = Vector3.Scale(box.size, g.transform.lossyScale) * 0.5f;
+                    float top = center.y + Math.Abs(half.y);
+                    if (Math.Abs(p.x - center.x) <= Math.Abs(half.x) && Math.Abs(p.z - center.z) <= Math.Abs(half.z) && top <= transform.position.y + 0.01f && top > ground)
+                        ground = top;
+                }
+            }
+            grounded = p.y <= ground;
+            if (grounded) p.y = ground;
             transform.position = p;
             return grounded ? CollisionFlags.Below : CollisionFlags.None;
         }
