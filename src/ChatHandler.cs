@@ -5,7 +5,9 @@ using ExitGames.Client.Photon.Chat;
 /// <summary>
 /// The chat connection, made on first use and kept across scenes. When a room is joined it
 /// subscribes the room's channel (and the team's, when there is one); a received
-/// "#Message|name|id|team|text" is said by that player's human.
+/// "#Message|name|id|team|text" is said by that player's human. On the team's channel the leader
+/// adds a player that says "#Join|id|name" and sends the roster as "#Team|roster", which every
+/// member takes; "#Leave|id" takes that player off.
 /// </summary>
 public class ChatHandler : MonoBehaviour, IChatClientListener
 {
@@ -51,6 +53,11 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 		}
 	}
 
+	public void SubscribeTeamChannel ()
+	{
+		Subscribe (teamChannels, PlayerInformation.MyTeamChannel);
+	}
+
 	public void LeaveRoomChannels ()
 	{
 		Leave (roomChannels);
@@ -80,6 +87,24 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 					if (human != null) {
 						human.Say (parts [4]);
 					}
+				}
+			} else if (channelName == PlayerInformation.MyTeamChannel) {
+				string myID = PlayerInformation.GetPlayerNetworkID ();
+				switch (parts [0]) {
+				case "#Join":
+					if (TeamInfosManager.IsLeader (myID)) {
+						TeamInfosManager.myTeamInfo.AddPlayer (parts [1], parts [2]);
+						Client.PublishMessage (channelName, "#Team|" + TeamInfosManager.myTeamInfo.GetTeammateInfoListToString ());
+					}
+					break;
+				case "#Team":
+					TeamInfosManager.myTeamInfo.SyncTeamPlayerList (messages [i].ToString ().Substring ("#Team|".Length));
+					break;
+				case "#Leave":
+					if (parts [1] != myID) {
+						TeamInfosManager.myTeamInfo.RemovePlayer (parts [1]);
+					}
+					break;
 				}
 			}
 		}

@@ -21,11 +21,37 @@ public class MatchStartTests
 	static float CameraSize () { return World.Find<Camera> ("GameCamera").orthographicSize; }
 	static int Sent (string method) { return PhotonServer.sentRPCs.Count (r => r.method == method); }
 
-	static void Team (string leader, string member)
+	static GamePartyMenu Party () { return Object.FindObjectsOfType<GamePartyMenu> () [0]; }
+
+	/// <summary>The local player (id 1, named "1") creates a party that another client's player joins by id, as that client sends it.</summary>
+	static OtherChat PartyWith (string memberID)
 	{
-		PlayerInformation.MyTeamID = "Team" + leader;
-		TeamInfosManager.myTeamInfo = new TeamInfo (leader, "L", "Team" + leader, "TeamChannel" + leader);
-		TeamInfosManager.myTeamInfo.AddPlayer (member, "M");
+		Party ().CreateParty ();
+		OtherChat member = new OtherChat (memberID, PlayerInformation.MyTeamChannel);
+		member.client.PublishMessage (PlayerInformation.MyTeamChannel, "#Join|" + memberID + "|M");
+		HostFrames.RunFrame ();
+		member.client.Service ();
+		return member;
+	}
+
+	/// <summary>The local player joins another client's party by the leader's id typed in the party menu; the leader's client answers the join with the roster.</summary>
+	static OtherChat JoinPartyOf (string leaderID)
+	{
+		OtherChat leader = new OtherChat (leaderID, "TeamChannel" + leaderID);
+		Party ().GetComponentInChildren<UIInput> ().value = leaderID;
+		Party ().JoinParty ();
+		HostFrames.RunFrame ();
+		leader.client.Service ();
+		Assert.Equal ("#Join|1|1", Assert.Single (leader.got));
+		leader.client.PublishMessage ("TeamChannel" + leaderID, "#Team|" + leaderID + "|L|False,1|1|False");
+		HostFrames.RunFrame ();
+		return leader;
+	}
+
+	/// <summary>The leader in a room of another client, with that many places.</summary>
+	static void LeaderInRoom (int leaderID, int maxPlayers)
+	{
+		PhotonServer.AddRemotePlayer (PhotonServer.AddRoom (leaderID + "Room/5/Version1", maxPlayers, 0), leaderID, "L");
 	}
 
 	/// <summary>A finger on the move stick pushed right (UI camera: half height 1 = 360 px, centre of the screen at 0).</summary>
@@ -93,7 +119,7 @@ public class MatchStartTests
 	public void TeamFastMatch_TheLeaderJoinsOnlyARoomWithPlacesForTheWholeTeam (int players, bool joins)
 	{
 		World.Menu ();
-		Team ("1", "77");
+		PartyWith ("77");
 		if (players >= 0) {
 			PhotonServer.AddRoom ("5Room/1/Version1", 20, players);
 		}
@@ -106,32 +132,59 @@ public class MatchStartTests
 	}
 
 	[Fact]
-	public void TeamFastMatch_AMemberFollowsTheLeadersRoomFromTheFriendList ()
+	public void Party_ThePlayerCreatesAPartyAnotherClientsPlayerJoinsItByIDAndBothHoldTheSameRoster ()
 	{
 		World.Menu ();
-		Team ("2", "1");
-		PhotonServer.AddRoom ("2Room/5/Version1", 20, 1);
-		PhotonNetwork.Friends.Add (new FriendInfo { Room = "2Room/5/Version1" });
-		Menu ().OnUpdatedFriendList ();
-		HostFrames.RunFrame ();
-		Assert.Equal ("2Room/5/Version1", PhotonNetwork.room.Name);
+		OtherChat member = PartyWith ("2");
+		Assert.Equal (new[] { "#Join|2|M", "#Team|1|1|False,2|M|False" }, member.got);
+		Assert.Equal ("1|1|False,2|M|False", TeamInfosManager.myTeamInfo.GetTeammateInfoListToString ());
+		Assert.True (TeamInfosManager.IsLeader ("1"));
+		World.NoErrors ();
+	}
+
+	[Fact]
+	public void Party_AMemberAsksForItsLeadersRoomEveryFewSecondsAndFollowsItThere ()
+	{
+		World.Menu ();
+		JoinPartyOf ("7");
+		Assert.Equal (("Team7", "TeamChannel7", "7"), (PlayerInformation.MyTeamID, PlayerInformation.MyTeamChannel, TeamInfosManager.myTeamInfo.leaderID));
+		Assert.Equal ("7|L|False,1|1|False", TeamInfosManager.myTeamInfo.GetTeammateInfoListToString ());
+		HostFrames.RunSeconds (3.1f);
+		Assert.Null (PhotonNetwork.room);
+		LeaderInRoom (7, 20);
+		HostFrames.RunSeconds (3f);
+		Assert.Equal ("7Room/5/Version1", PhotonNetwork.room.Name);
 		Assert.Equal ("WaittingRoom", Scene ());
 		World.NoErrors ();
 	}
 
 	[Fact]
-	public void TeamFastMatch_AMemberRetriesTheLeadersRoomFiveTimesThenLeavesTheParty ()
+	public void Party_AMemberRetriesItsLeadersFullRoomFiveTimesThenLeavesThePartySayingSo ()
 	{
 		World.Menu ();
-		Team ("2", "1");
-		PhotonNetwork.Friends.Add (new FriendInfo { Room = "2Room/5/Version1" });
+		OtherChat leader = JoinPartyOf ("7");
+		LeaderInRoom (7, 1);
 		FailureCounter failures = Counter ();
 		EngineHost.frameStep = 0.1f;
-		Menu ().OnUpdatedFriendList ();
-		HostFrames.RunSeconds (29f);
+		HostFrames.RunSeconds (32f);
 		Assert.Equal (6, failures.count);
 		Assert.Equal ("", PlayerInformation.MyTeamID);
 		Assert.False (Menu ().isJoiningRoom);
+		leader.client.Service ();
+		Assert.Equal ("#Leave|1", leader.got.Last ());
+		World.NoErrors ();
+	}
+
+	[Fact]
+	public void Party_WhenTheLeaderLeavesTheFirstMemberLeftLeadsAndMatchesForTheTeam ()
+	{
+		World.Menu ();
+		OtherChat leader = JoinPartyOf ("7");
+		leader.client.PublishMessage ("TeamChannel7", "#Leave|7");
+		HostFrames.RunFrame ();
+		Assert.True (TeamInfosManager.IsLeader ("1"));
+		Menu ().FastMatch_Team ();
+		Assert.StartsWith ("1Room/", PhotonNetwork.room.Name);
 		World.NoErrors ();
 	}
 

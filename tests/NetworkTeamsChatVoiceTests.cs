@@ -20,25 +20,6 @@ public class NetworkTeamsChatVoiceTests
 		return e.targetActors.OrderBy (a => a).ToArray ();
 	}
 
-	/// <summary>Another player's chat client in the same room channel.</summary>
-	class OtherChat : IChatClientListener
-	{
-		public List<string> got = new List<string> ();
-		public ChatClient client;
-
-		public OtherChat (string channel)
-		{
-			client = new ChatClient (this);
-			client.Connect (string.Empty, "1.0", new AuthenticationValues ("2"));
-			client.Subscribe (new[] { channel });
-		}
-
-		public void OnGetMessages (string channelName, string[] senders, object[] messages)
-		{
-			got.AddRange (messages.Select (m => m.ToString ()));
-		}
-	}
-
 	[Fact]
 	public void The_local_human_goes_out_to_each_player_in_distance_tiers_with_look_and_move_only_to_near_ones_and_cars_from_their_controller ()
 	{
@@ -176,7 +157,7 @@ public class NetworkTeamsChatVoiceTests
 		EngineHost.SetField (World.Find<GameTeamMatchSystem> ("GameTeamMatchSystem"), "startMatchWaitTime", 0f);
 		HostFrames.RunFrames (3);
 		Human me = World.Me ();
-		OtherChat other = new OtherChat (PhotonNetwork.room.Name);
+		OtherChat other = new OtherChat ("2", PhotonNetwork.room.Name);
 		GameItemButtonCenter buttons = World.Find<GameItemButtonCenter> ("GameButtonCenter");
 		buttons.Attack ();
 		buttons.Defend ();

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.Chat;
 using UnityEngine;
 using Xunit;
 
@@ -105,5 +108,24 @@ public static class World
 	public static void NoErrors ()
 	{
 		Assert.True (EngineHost.errors.Count == 0, EngineHost.errors.Count == 0 ? string.Empty : EngineHost.errors [0].ToString ());
+	}
+}
+
+/// <summary>Another player's chat client on a channel: what it gets, and its client to send as it would.</summary>
+public class OtherChat : IChatClientListener
+{
+	public List<string> got = new List<string> ();
+	public ChatClient client;
+
+	public OtherChat (string userID, string channel)
+	{
+		client = new ChatClient (this);
+		client.Connect (string.Empty, "1.0", new AuthenticationValues (userID));
+		client.Subscribe (new[] { channel });
+	}
+
+	public void OnGetMessages (string channelName, string[] senders, object[] messages)
+	{
+		got.AddRange (messages.Select (m => m.ToString ()));
 	}
 }

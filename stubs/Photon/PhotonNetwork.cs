@@ -28,6 +28,21 @@ public static class PhotonNetwork
         return true;
     }
 
+    // Fills Friends with each asked user's current room on the game server (empty when in none) and
+    // delivers OnUpdatedFriendList; out of a room only, as the client library has it.
+    public static bool FindFriends(string[] friendsToFind)
+    {
+        if (!connected || room != null) return false;
+        Friends.Clear();
+        foreach (string id in friendsToFind)
+        {
+            Room r = PhotonServer.rooms.Find(x => x.players.Exists(p => p.ID.ToString() == id));
+            Friends.Add(new FriendInfo { Room = r == null ? string.Empty : r.Name });
+        }
+        Callback("OnUpdatedFriendList", new object[0]);
+        return true;
+    }
+
     public static RoomInfo[] GetRoomList()
     {
         return PhotonServer.rooms.ConvertAll(r => (RoomInfo)r).ToArray();

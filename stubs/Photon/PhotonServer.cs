@@ -82,6 +82,15 @@ namespace ExitGames.Client.Photon
             return p;
         }
 
+        // Another client's player in one of the rooms, such as a party leader that its members look for.
+        public static PhotonPlayer AddRemotePlayer(Room r, int id, string name)
+        {
+            PhotonPlayer p = new PhotonPlayer(id, name);
+            r.players.Add(p);
+            if (r.masterId == 0) r.masterId = id;
+            return p;
+        }
+
         // Leaves the current room: its networked objects go, then OnPhotonPlayerDisconnected to all.
         public static void RemoveRemotePlayer(int id)
         {
