@@ -119,7 +119,7 @@ public class CarsTests
 	}
 
 	[Fact]
-	public void AFullCarShowsTheCarFullButtonUntilASeatIsFreedThenTheGetOnButton ()
+	public void AFullCarShowsTheCarFullButtonUntilASeatIsFreedThenTheGetOnButton_AndAgainWhenItFillsUp ()
 	{
 		World.BigWorld ();
 		Car car = FirstCar (2);
@@ -134,19 +134,6 @@ public class CarsTests
 		Assert.Null (last.nowCar);
 		Assert.True (Buttons.getOnCarButton.activeSelf);
 		Assert.False (Buttons.carWasFullButton.activeSelf);
-		World.NoErrors ();
-	}
-
-	[Fact]
-	public void ACarThatFillsUpAgainShowsTheCarFullButtonAgain ()
-	{
-		World.BigWorld ();
-		Car car = FirstCar (2);
-		Rider (2, car);
-		Human last = Rider (3, car);
-		NextTo (car);
-		PhotonServer.DeliverRPC (car.photonView, "GetOffCar_RequestToMasterClient", 3, 1, last.photonView.viewID);
-		HostFrames.RunFrame ();
 		PhotonServer.DeliverRPC (car.photonView, "GetOnCar_RequestToMasterClient", 3, last.photonView.viewID);
 		HostFrames.RunFrame ();
 		Assert.True (Buttons.carWasFullButton.activeSelf);
