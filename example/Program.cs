@@ -72,23 +72,12 @@ public static class Program
 	static bool StartRankServer ()
 	{
 		try {
-			RankServer.Start (RankServerPrefix (), Path.Combine (AppContext.BaseDirectory, "ranks.txt"));
+			RankServer.Start (new Uri (GameNetwork.ReadSetting ("RankServerURL")).GetLeftPart (UriPartial.Authority) + "/", Path.Combine (AppContext.BaseDirectory, "ranks.txt"));
 			return true;
 		} catch (Exception e) {
 			Say ("rank server stand-in not started (" + e.Message + "); the leaderboard stays empty");
 			return false;
 		}
-	}
-
-	/// <summary>The scheme, host and port of the game's RankServerURL setting, so the stand-in answers where the game asks.</summary>
-	static string RankServerPrefix ()
-	{
-		foreach (string line in File.ReadAllLines (Path.Combine (AppContext.BaseDirectory, "GameSettings.txt"))) {
-			if (line.StartsWith ("RankServerURL=")) {
-				return new Uri (line.Substring ("RankServerURL=".Length).Trim ()).GetLeftPart (UriPartial.Authority) + "/";
-			}
-		}
-		throw new InvalidOperationException ("GameSettings.txt has no RankServerURL");
 	}
 
 	static void Say (string text)

@@ -22,7 +22,7 @@ public class GameNetwork : MonoBehaviour
 		}
 	}
 
-	static string ReadSetting (string key)
+	public static string ReadSetting (string key)
 	{
 		string[] lines = File.ReadAllLines (Path.Combine (AppContext.BaseDirectory, "GameSettings.txt"));
 		for (int i = 0; i < lines.Length; i++) {

@@ -230,7 +230,7 @@ public class CarsTests
 		World.BigWorld ();
 		Car car = FirstCar (2);
 		Human me = NextTo (car);
-		PhotonServer.AddRemotePlayer (2, "Player2");
+		PhotonServer.AddRemotePlayer (2);
 		PhotonServer.SetMaster (2);
 		Buttons.GetOnCar ();
 		HostFrames.RunFrame ();

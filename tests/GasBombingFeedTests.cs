@@ -13,7 +13,7 @@ public class GasBombingFeedTests
 	static PoisonGas ClockAt (float seconds)
 	{
 		PoisonGas gas = World.Find<PoisonGas> ("PoisonGas");
-		PhotonServer.AddRemotePlayer (2, "Master");
+		PhotonServer.AddRemotePlayer (2);
 		PhotonServer.SetMaster (2);
 		PhotonServer.DeliverRPC (gas.photonView, "RPCInitializedPoisonGas", 2, Time.time - seconds);
 		EngineHost.frameStep = 0.1f;

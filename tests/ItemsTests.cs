@@ -257,7 +257,7 @@ public class ItemsTests
 		GameItem item = Spawned (IsWeapon);
 		GameItemName name = item.gameItemName;
 		Human me = NextTo (item);
-		PhotonServer.AddRemotePlayer (2, "Player2");
+		PhotonServer.AddRemotePlayer (2);
 		PhotonServer.SetMaster (2);
 		Pick ();
 		Assert.Contains (PhotonServer.sentRPCs, r => r.method == "PickItem_RequestToMasterClient" && r.target == PhotonTargets.MasterClient && (int)r.args [0] == item.id);

@@ -51,7 +51,7 @@ public class MatchStartTests
 	/// <summary>The leader in a room of another client, with that many places.</summary>
 	static void LeaderInRoom (int leaderID, int maxPlayers)
 	{
-		PhotonServer.AddRemotePlayer (PhotonServer.AddRoom (leaderID + "Room/5/Version1", maxPlayers, 0), leaderID, "L");
+		PhotonServer.AddRemotePlayer (PhotonServer.AddRoom (leaderID + "Room/5/Version1", maxPlayers, 0), leaderID);
 	}
 
 	/// <summary>A finger on the move stick pushed right (UI camera: half height 1 = 360 px, centre of the screen at 0).</summary>
@@ -300,7 +300,7 @@ public class MatchStartTests
 	public void Plane_AClientThatIsNotMasterFollowsTheMastersClockAndIsMadeToJumpNearTheLastJumpPoint ()
 	{
 		Human me = World.BigWorld ();
-		PhotonServer.AddRemotePlayer (2, "P2");
+		PhotonServer.AddRemotePlayer (2);
 		PhotonServer.SetMaster (2);
 		Airplane plane = World.Find<Airplane> ("Airplane");
 		HostFrames.RunSeconds (3.5f);

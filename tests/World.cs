@@ -94,7 +94,7 @@ public static class World
 	/// <summary>Another client's human, with its id, team and name as that client sends them, landed at the place.</summary>
 	public static Human Other (int playerID, string teamID, Vector3 position)
 	{
-		PhotonPlayer player = PhotonServer.AddRemotePlayer (playerID, "Player" + playerID);
+		PhotonPlayer player = PhotonServer.AddRemotePlayer (playerID);
 		GameObject g = PhotonServer.InstantiateRemote (player, "Human", position, Quaternion.identity);
 		Human human = g.GetComponent<Human> ();
 		PhotonServer.DeliverRPC (human.photonView, "SetIDAndName", playerID, playerID.ToString (), teamID, "Player" + playerID);

@@ -37,7 +37,7 @@ namespace ExitGames.Client.Photon
         public static List<SentRPC> sentRPCs = new List<SentRPC>();
         internal static List<Room> rooms = new List<Room>();
         internal static Room currentRoom;
-        internal static PhotonPlayer localPlayer = new PhotonPlayer(1, "");
+        internal static PhotonPlayer localPlayer = new PhotonPlayer(1);
         internal static Dictionary<int, PhotonView> views = new Dictionary<int, PhotonView>();
         internal static Dictionary<GameObject, int> spawned = new Dictionary<GameObject, int>(); // root -> creator id
         static Dictionary<int, int> lastViewNumber = new Dictionary<int, int>();
@@ -51,7 +51,7 @@ namespace ExitGames.Client.Photon
             sentRPCs.Clear();
             rooms.Clear();
             currentRoom = null;
-            localPlayer = new PhotonPlayer(1, "");
+            localPlayer = new PhotonPlayer(1);
             views.Clear();
             spawned.Clear();
             lastViewNumber.Clear();
@@ -65,7 +65,7 @@ namespace ExitGames.Client.Photon
             for (int i = 0; i < playerCount; i++)
             {
                 while (id == localPlayer.ID || rooms.Exists(x => x.players.Exists(p => p.ID == id))) id++;
-                r.players.Add(new PhotonPlayer(id++, ""));
+                r.players.Add(new PhotonPlayer(id++));
             }
             if (playerCount > 0) r.masterId = r.players[0].ID;
             rooms.Add(r);
@@ -73,9 +73,9 @@ namespace ExitGames.Client.Photon
         }
 
         // Joins the current room.
-        public static PhotonPlayer AddRemotePlayer(int id, string name)
+        public static PhotonPlayer AddRemotePlayer(int id)
         {
-            PhotonPlayer p = new PhotonPlayer(id, name);
+            PhotonPlayer p = new PhotonPlayer(id);
             currentRoom.players.Add(p);
             currentRoom.expectedUsers.Remove(id.ToString());
             PhotonNetwork.Callback("OnPhotonPlayerConnected", new object[] { p });
@@ -83,12 +83,10 @@ namespace ExitGames.Client.Photon
         }
 
         // Another client's player in one of the rooms, such as a party leader that its members look for.
-        public static PhotonPlayer AddRemotePlayer(Room r, int id, string name)
+        public static void AddRemotePlayer(Room r, int id)
         {
-            PhotonPlayer p = new PhotonPlayer(id, name);
-            r.players.Add(p);
+            r.players.Add(new PhotonPlayer(id));
             if (r.masterId == 0) r.masterId = id;
-            return p;
         }
 
         // Leaves the current room: its networked objects go, then OnPhotonPlayerDisconnected to all.

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 
 public class PhotonPlayer
 {
-    public PhotonPlayer(int id, string name)
+    public PhotonPlayer(int id)
     {
         ID = id;
-        NickName = name;
     }
 
     public int ID { get; private set; }
-    public string NickName { get; set; }
 
     public static PhotonPlayer Find(int id)
     {

@@ -87,7 +87,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isDone { get { return task.IsCompleted; } }
         public string text { get { return task.Status == TaskStatus.RanToCompletion ? task.Result : ""; } }
         public string error { get { return task.IsFaulted ? task.Exception.GetBaseException().Message : null; } }
         public override bool keepWaiting { get { return !task.IsCompleted; } }
