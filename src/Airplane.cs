@@ -44,7 +44,7 @@ public class Airplane : Photon.PunBehaviour
 
 		if(Localization.language == "English")
 		{
-			GameObject.FindWithTag("BroadcastSystem").GetComponent<BroadcastSystem>().AddNewBroadcastMessage("飞机正在前进，稍等数秒方可跳伞");
+			GameObject.FindWithTag("BroadcastSystem").GetComponent<BroadcastSystem>().AddNewBroadcastMessage("The plane is flying in, wait a few seconds before jumping");
 		}
 		else
 		{
@@ -96,7 +96,7 @@ public class Airplane : Photon.PunBehaviour
 			InvokeRepeating("CalculateRealTotalPassTime", 5f, 5f);//每隔一段时间进行一次总时间的矫正！
 			
 			//远程广播RPC！初始化所用的时间！即可开始执行Update的内容了！
-			photonView.RPC("RPCInitializedAirplane", PhotonTargets.OthersBuffered, (float)PhotonNetwork.time);
+			photonView.RPC("RPCInitializedAirplane", PhotonTargets.OthersBuffered, PhotonNetwork.time);
 			
 			active = true;
 
@@ -114,7 +114,7 @@ public class Airplane : Photon.PunBehaviour
 
 	//【服务器RPC】初始化AIRPLANE：远程广播所用的时间！即可开始执行Update的内容了！
 	[PunRPC]
-	void RPCInitializedAirplane(float _startNetworkTime)
+	void RPCInitializedAirplane(double _startNetworkTime)
 	{
 		if(isInitialized == false)
 		{

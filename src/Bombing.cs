@@ -82,7 +82,7 @@ public class Bombing : MonoBehaviour
         {
             if (Localization.language == "English")
             {
-                broadcastSystem.AddNewBroadcastMessage("[FF0000FF]红色区域正遭到轰炸，请留意小地图避开该区域");
+                broadcastSystem.AddNewBroadcastMessage("[FF0000FF]The red area is being bombed, watch the minimap and keep out of it");
             }
             else
             {

@@ -241,7 +241,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return "一名幸存者被神秘力量带走了";
+                    return "A survivor was taken by a mysterious force";
                 } 
 
             case DeathCauses.Drowned:
@@ -251,7 +251,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return deadID + " 被淹死了";
+                    return deadID + " drowned";
                 }
 
             case DeathCauses.Pistol:
@@ -261,7 +261,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return deadID + " 被 " + attackerID + " 用手枪击毙了";
+                    return deadID + " was shot by " + attackerID + " with a pistol";
                 }
 
             case DeathCauses.AK47:
@@ -271,7 +271,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return deadID + " 被 " + attackerID + " 用AK47击毙了";
+                    return deadID + " was shot by " + attackerID + " with an AK47";
                 } 
 
             case DeathCauses.GatlingGun:
@@ -281,7 +281,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return deadID + " 被 " + attackerID + " 用加特林击毙了";
+                    return deadID + " was shot by " + attackerID + " with a gatling gun";
                 } 
 
             case DeathCauses.Shotgun:
@@ -291,7 +291,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return deadID + " 被 " + attackerID + " 用霰弹枪击毙了";
+                    return deadID + " was shot by " + attackerID + " with a shotgun";
                 } 
 
             case DeathCauses.RPG:
@@ -301,7 +301,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return deadID + " 被 " + attackerID + " 用火箭弹炸死了";
+                    return deadID + " was blown up by " + attackerID + " with a rocket";
                 } 
 
             case DeathCauses.SniperRifle:
@@ -311,7 +311,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return deadID + " 被 " + attackerID + " 用狙击步枪击毙了";
+                    return deadID + " was shot by " + attackerID + " with a sniper rifle";
                 }
 
             case DeathCauses.Grenade:
@@ -321,7 +321,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return deadID + " 被 " + attackerID + " 用手榴弹炸死了";
+                    return deadID + " was blown up by " + attackerID + " with a grenade";
                 } 
 
             case DeathCauses.Poison:
@@ -331,7 +331,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return deadID + " 被 " + attackerID + " 用水银子弹毒死了";
+                    return deadID + " was poisoned by " + attackerID + " with mercury bullets";
                 } 
 
             case DeathCauses.PoisonGas:
@@ -341,7 +341,7 @@ public class BroadcastSystem : MonoBehaviour
                 }
                 else
                 {
-                    return deadID + " 被毒雾毒死了";
+                    return deadID + " died in the poison gas";
                 } 
 
             // Unhandled death causes give an empty label.

@@ -304,6 +304,7 @@ public class GameItemButtonCenter : MonoBehaviour
 			{
 				this.joystick.ResetPosition();
 				this.joystick.gameObject.SetActive(false);
+				this.joystick = null;
 			}
 			if (this.gameItemButtons[buttonIndex].joystick != null)
 			{
@@ -457,10 +458,8 @@ public class GameItemButtonCenter : MonoBehaviour
 						}
 					}
 				}
-				else if (phase == TouchPhase.Ended)
+				else if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled)
 				{
-					// Canceled touches are not handled, so a canceled finger keeps
-					// touchingJoystickID set until another Ended event with the same id.
 					if (Input.touches[i].fingerId == this.touchingJoystickID)
 					{
 						this.touchingJoystickID = 99;

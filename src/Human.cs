@@ -332,6 +332,11 @@ public class Human : Photon.PunBehaviour {
 
 			humanUIs.SetHpPercent (1f / humanProperty.maxHp * humanProperty.nowHp);
 
+			//主客户端让中毒的乘客下车时用它判定击杀
+			if (poison != 0) {
+				lastPoison_AttackerID = attackerID;
+			}
+
 			if (visible) {
 				Vector3 pos = UnityEngine.Random.insideUnitCircle;
 				GamePool.hpChangeValueText.Spawn ().GetComponent<HpChangeValueText>
@@ -610,6 +615,9 @@ public class Human : Photon.PunBehaviour {
 		if (nowCar != null) {
 			if (!nowCar.beDestroy) {
 				GetOffCar_Request ();
+				photonView.RPC ("Die", PhotonTargets.AllBuffered, new object[]{
+					"-1", (int)DeathCauses.Fighting
+				});
 			} else {
 				photonView.RPC ("Die", PhotonTargets.AllBuffered, new object[]{
 					"-1", (int)DeathCauses.Fighting
@@ -796,7 +804,7 @@ public class Human : Photon.PunBehaviour {
 
 		if (GameManager.gameState == GameState.OnBigWorld && humanProperty.nowHp == 0) {
 			photonView.RPC ("Die", PhotonTargets.AllBuffered, new object[]{
-				"-1", (int)DeathCauses.Poison
+				lastPoison_AttackerID, (int)DeathCauses.Poison
 			});
 		}
 	}
@@ -918,6 +926,7 @@ public class Human : Photon.PunBehaviour {
 			if (backpack.GetEquipment (gameItem.equipment)) {
 				gameItem.CloseGameObject ();
 			} else {
+				gameItem.bePick = false;
 				if (isMine) {
 					GameObject.FindWithTag ("GamePlayingMenu").GetComponent<GamePlayingMenu> ().ShowTipsBackpackWasFull ();
 				}
@@ -925,12 +934,13 @@ public class Human : Photon.PunBehaviour {
 		} else {
 			if (backpack.GetItem (gameItem.gameBackpackItemInfo)) {
 				gameItem.BePick ();
+				createManager.RemoveGameItem (gameItemID);
 			} else {
+				gameItem.bePick = false;
 				if (isMine) {
 					GameObject.FindWithTag ("GamePlayingMenu").GetComponent<GamePlayingMenu> ().ShowTipsWeaponWasFull ();
 				}
 			}
-			createManager.RemoveGameItem (gameItemID);
 		}
 	}
 
@@ -1208,7 +1218,7 @@ public class Human : Photon.PunBehaviour {
 		HumanIdNameColor hinc = teammateManager.FindHumanIdNameColorByID (playerID);
 		if (hinc != null) {
 			if (Localization.language == "English") {
-				broadcastSystem.AddNewBroadcastMessage ("你的队友 "+hinc.color + hinc.name + " [ffffff]已经跳出飞机");
+				broadcastSystem.AddNewBroadcastMessage ("Your teammate "+hinc.color + hinc.name + " [ffffff]has jumped out of the plane");
 			} else {
 				broadcastSystem.AddNewBroadcastMessage ("你的队友 "+hinc.color + hinc.name + " [ffffff]已经跳出飞机");
 			}

@@ -180,8 +180,13 @@ public class HumanActionTrigger : MonoBehaviour {
     // 關閉觸發器
     public void CloseTrigger() {
 
-        // Only this flag is reset; the caller is expected to hide the buttons itself.
+        // The flags and the nearest car and item are reset; the caller is expected to hide the
+        // buttons itself, and reopening the trigger finds what is near again.
         isShowingGetOnCarButton = false;
+        isShowingCarWasFullButton = false;
+        isShowingPickItemButton = false;
+        nearestCar = null;
+        nearestItem = null;
 
         gameObject.SetActive(false);
     }

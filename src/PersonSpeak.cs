@@ -69,8 +69,7 @@ public class PersonSpeak : MonoBehaviour
 
     void DelayPlay()
     {
-        // Played at the world origin, not at the speaker.
-        AudioSource.PlayClipAtPoint(nowAudioClip, Vector3.zero);
+        AudioSource.PlayClipAtPoint(nowAudioClip, transform.position);
         // Allows the next line only after the clip's full length.
         Invoke("SpeakEnd", nowAudioClip.length);
     }

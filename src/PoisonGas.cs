@@ -129,7 +129,7 @@ public class PoisonGas : Photon.PunBehaviour
             realTotalPassTime = 0;
             //开始记录游戏时长
             InvokeRepeating("CalculateRealTotalPassTime", 5, 5);
-            photonView.RPC("RPCInitializedPoisonGas", PhotonTargets.OthersBuffered, (float)PhotonNetwork.time);
+            photonView.RPC("RPCInitializedPoisonGas", PhotonTargets.OthersBuffered, PhotonNetwork.time);
         }
       
     }
@@ -141,7 +141,7 @@ public class PoisonGas : Photon.PunBehaviour
     }
 
     [PunRPC]
-    void RPCInitializedPoisonGas(float _startNetworkTime)
+    void RPCInitializedPoisonGas(double _startNetworkTime)
     {
         // A buffered RPC can arrive after this client already initialised; the flag keeps the
         // clock from being reset.
@@ -334,7 +334,7 @@ public class PoisonGas : Photon.PunBehaviour
                     }
                     else
                     {
-                        SendBroadcast("距离下一次毒雾收缩还有60秒");
+                        SendBroadcast("The poison gas shrinks again in 60 seconds");
                     }
                 }
                 if (!wasShow45 && startTimeOfStep[step] - totalPassTime <= 45)
@@ -346,7 +346,7 @@ public class PoisonGas : Photon.PunBehaviour
                     }
                     else
                     {
-                        SendBroadcast("距离下一次毒雾收缩还有45秒");
+                        SendBroadcast("The poison gas shrinks again in 45 seconds");
                     }
                 }
                 if (!wasShow30 && startTimeOfStep[step] - totalPassTime <= 30)
@@ -358,7 +358,7 @@ public class PoisonGas : Photon.PunBehaviour
                     }
                     else
                     {
-                        SendBroadcast("距离下一次毒雾收缩还有30秒");
+                        SendBroadcast("The poison gas shrinks again in 30 seconds");
                     }
                 }
                 if (!wasShow15 && startTimeOfStep[step] - totalPassTime <= 15)
@@ -370,7 +370,7 @@ public class PoisonGas : Photon.PunBehaviour
                     }
                     else
                     {
-                        SendBroadcast("距离下一次毒雾收缩还有15秒");
+                        SendBroadcast("The poison gas shrinks again in 15 seconds");
                     }
                 }
                 #endregion
@@ -404,7 +404,7 @@ public class PoisonGas : Photon.PunBehaviour
             }
             else
             {
-                SendBroadcast("[FF00C3FF]毒雾开始转移，请移动到地图白圈安全区域内");
+                SendBroadcast("[FF00C3FF]The poison gas is moving, get inside the white circle on the map");
             }
 
 

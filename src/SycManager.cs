@@ -145,6 +145,7 @@ public class SycManager : PunBehaviour
     {
         if (PhotonNetwork.isMasterClient)
         {
+            playerIDGroup1.Clear();
             for (int i=0; i < sycObjList_Human.Count; i++)
             {
                 if (sycObjList_Human[i] != null && !sycObjList_Human[i].isMine)

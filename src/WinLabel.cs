@@ -40,6 +40,7 @@ public class WinLabel : MonoBehaviour
 
 	public void Reset()
 	{
+		StopCoroutine ("WinAnimation");
 		win_UILabel.text = string.Empty;
 	}
 

@@ -378,7 +378,7 @@ public class CombatTests
 		Assert.False (me.dead);
 		HostFrames.RunSeconds (6f);
 		Assert.True (me.dead);
-		Assert.Contains (" 被淹死了", Feed);
+		Assert.Contains (" drowned", Feed);
 		World.NoErrors ();
 	}
 
@@ -390,7 +390,7 @@ public class CombatTests
 		Fight ();
 		PhotonServer.DeliverRPC (foe.photonView, "Die", 2, "1", (int)DeathCauses.Pistol);
 		HostFrames.RunFrame ();
-		Assert.Contains ("Player2 被 [00ff00]", Feed);
+		Assert.Contains ("Player2 was shot by [00ff00]", Feed);
 		Assert.Equal ("1", Label ("KillCount"));
 		Assert.Equal (1, GameManager.leftSurvivorCount);
 		Assert.All (foe.bodys.GetComponentsInChildren<Renderer> (), r => Assert.False (r.enabled));
@@ -412,8 +412,8 @@ public class CombatTests
 		PhotonServer.DeliverRPC (foe.photonView, "Die", 2, "3", (int)DeathCauses.AK47);
 		PhotonServer.DeliverRPC (mate.photonView, "Die", 3, "4", (int)DeathCauses.Shotgun);
 		HostFrames.RunFrame ();
-		Assert.Contains ("Player2 被 [ffff00]Player3[ffffff] 用AK47击毙了", Feed);
-		Assert.Contains ("[ffff00]Player3[ffffff] 被 Player4 用霰弹枪击毙了", Feed);
+		Assert.Contains ("Player2 was shot by [ffff00]Player3[ffffff] with an AK47", Feed);
+		Assert.Contains ("[ffff00]Player3[ffffff] was shot by Player4 with a shotgun", Feed);
 		Assert.Equal ("0", Label ("KillCount"));
 		World.NoErrors ();
 	}
@@ -428,7 +428,7 @@ public class CombatTests
 		ShootAtMe (foe, GameItemName.Pistol);
 		HostFrames.RunSeconds (0.3f);
 		Assert.True (me.dead);
-		Assert.Contains (" 被 Player2 用手枪击毙了", Feed);
+		Assert.Contains (" was shot by Player2 with a pistol", Feed);
 		Assert.Contains (PhotonServer.sentRPCs, r => r.method == "Die");
 		Assert.Equal ("#2", Label ("Rank"));
 		Assert.Equal (10, DroppedNearMe (GameItemName.Shotgun).gameBackpackItemInfo.itemCountOrAmmo);
@@ -439,9 +439,15 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void ForceDieKicksAnUnresponsivePlayerWithoutAnAnnouncement_AKickedLocalPlayerLeavesForTheMenu ()
+	public void ForceDieKicksAnUnresponsivePlayerWithoutAnAnnouncement_EvenFromAnIntactCar_AKickedLocalPlayerLeavesForTheMenu ()
 	{
 		Fight ();
+		Car car = PhotonView.Find (500).GetComponent<Car> ();
+		Human rider = World.Other (3, "Team3", car.transform.position + new Vector3 (6f, 0f, 0f));
+		PhotonServer.DeliverRPC (car.photonView, "GetOnCar_RequestToMasterClient", 3, rider.photonView.viewID);
+		rider.ForceDie ();
+		HostFrames.RunFrame ();
+		Assert.True (rider.dead && rider.nowCar == null);
 		foe.ForceDie ();
 		HostFrames.RunFrame ();
 		Assert.True (foe.dead);

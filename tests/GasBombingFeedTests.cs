@@ -15,7 +15,7 @@ public class GasBombingFeedTests
 		PoisonGas gas = World.Find<PoisonGas> ("PoisonGas");
 		PhotonServer.AddRemotePlayer (2);
 		PhotonServer.SetMaster (2);
-		PhotonServer.DeliverRPC (gas.photonView, "RPCInitializedPoisonGas", 2, Time.time - seconds);
+		PhotonServer.DeliverRPC (gas.photonView, "RPCInitializedPoisonGas", 2, (double)(Time.time - seconds));
 		EngineHost.frameStep = 0.1f;
 		return gas;
 	}
@@ -58,8 +58,8 @@ public class GasBombingFeedTests
 		HostFrames.RunSeconds (8.5f);
 		SentRPC rpc = PhotonServer.sentRPCs.Single (r => r.method == "RPCInitializedPoisonGas");
 		Assert.Equal (PhotonTargets.OthersBuffered, rpc.target);
-		Assert.InRange ((float)rpc.args [0], 3f, 3.2f);
-		Assert.InRange (gas.totalPassTime, Time.time - (float)rpc.args [0] - 0.01, Time.time - (float)rpc.args [0] + 0.11);
+		Assert.InRange ((double)rpc.args [0], 3f, 3.2f);
+		Assert.InRange (gas.totalPassTime, Time.time - (double)rpc.args [0] - 0.01, Time.time - (double)rpc.args [0] + 0.11);
 		World.NoErrors ();
 	}
 
@@ -83,7 +83,7 @@ public class GasBombingFeedTests
 		Vector3 now = gas.transform.position;
 		now.y = 0f;
 		Assert.True ((now - target).magnitude < (start - target).magnitude);
-		Assert.Equal ("[FF00C3FF]毒雾开始转移，请移动到地图白圈安全区域内", Feed ().Last ());
+		Assert.Equal ("[FF00C3FF]The poison gas is moving, get inside the white circle on the map", Feed ().Last ());
 		float distance = (now - target).magnitude;
 		HostFrames.RunSeconds (2f);
 		now = gas.transform.position;
@@ -93,16 +93,17 @@ public class GasBombingFeedTests
 	}
 
 	[Theory]
-	[InlineData ("English", "PoisonGasTimeRemaining_EN", "PoisonGasTimeRemaining_CN", "09.00s")]
-	[InlineData ("简体中文", "PoisonGasTimeRemaining_CN", "PoisonGasTimeRemaining_EN", "09.00秒")]
-	public void The_feed_counts_down_to_the_next_shrink_and_a_label_in_the_players_language_counts_the_last_ten_seconds (string language, string shown, string hidden, string text)
+	[InlineData ("English", "PoisonGasTimeRemaining_EN", "PoisonGasTimeRemaining_CN", "09.00s", "The poison gas shrinks again in {0} seconds")]
+	[InlineData ("简体中文", "PoisonGasTimeRemaining_CN", "PoisonGasTimeRemaining_EN", "09.00秒", "距离下一次毒雾收缩还有{0}秒")]
+	public void The_feed_counts_down_to_the_next_shrink_and_a_label_in_the_players_language_counts_the_last_ten_seconds (string language, string shown, string hidden, string text, string warning)
 	{
 		World.BigWorld ();
 		Localization.language = language;
 		ClockAt (154f);
 		EngineHost.frameStep = 0.02f;
 		HostFrames.RunFrame ();
-		Assert.Equal (new[] { "60", "45", "30", "15" }.Select (s => "距离下一次毒雾收缩还有" + s + "秒"), Feed ().Where (m => m.StartsWith ("距离")));
+		string[] warnings = new[] { "距离下一次毒雾收缩还有60秒" }.Concat (new[] { "45", "30", "15" }.Select (s => string.Format (warning, s))).ToArray ();
+		Assert.Equal (warnings, Feed ().Where (warnings.Contains));
 		HostFrames.RunSeconds (1f);
 		Component uiRoot = World.Find<Camera> ("UICamera").transform.parent;
 		Assert.Equal (text, Named (uiRoot, shown).GetComponent<UILabel> ().text);
@@ -137,9 +138,9 @@ public class GasBombingFeedTests
 		World.BigWorld ();
 		ClockAt (160f);
 		HostFrames.RunFrame ();
-		Assert.Contains ("距离下一次毒雾收缩还有45秒", Feed ());
+		Assert.Contains ("The poison gas shrinks again in 45 seconds", Feed ());
 		HostFrames.RunSeconds (75.5f);
-		Assert.Contains ("距离下一次毒雾收缩还有45秒", Feed ());
+		Assert.Contains ("The poison gas shrinks again in 45 seconds", Feed ());
 		World.NoErrors ();
 	}
 
@@ -164,7 +165,7 @@ public class GasBombingFeedTests
 		me.humanProperty.nowHp = 1;
 		HostFrames.RunSeconds (2.2f);
 		Assert.True (me.dead);
-		Assert.EndsWith (" 被毒雾毒死了", Feed ().Last ());
+		Assert.EndsWith (" died in the poison gas", Feed ().Last ());
 		World.NoErrors ();
 	}
 
@@ -176,7 +177,7 @@ public class GasBombingFeedTests
 		PhotonServer.RemoveRemotePlayer (2);
 		HostFrames.RunFrame ();
 		Bombing raid = Object.FindObjectsOfType<Bombing> ().Single ();
-		Assert.Equal ("[FF0000FF]红色区域正遭到轰炸，请留意小地图避开该区域", Feed ().Last ());
+		Assert.Equal ("[FF0000FF]The red area is being bombed, watch the minimap and keep out of it", Feed ().Last ());
 		Vector3 point = raid.bombingZone.bombingPoints [0];
 		point.y = 0f;
 		me.transform.position = point;
@@ -209,9 +210,9 @@ public class GasBombingFeedTests
 	}
 
 	[Theory]
-	[InlineData ("English", "1 Survivor been shot，0 Survivors left")]
-	[InlineData ("简体中文", "一名幸存者被击毙了，剩余0名")]
-	public void The_feed_stacks_messages_newest_at_the_bottom_and_drops_each_one_after_its_time (string language, string shot)
+	[InlineData ("English", "1 Survivor been shot，0 Survivors left", "B was shot by A with an AK47", "C drowned")]
+	[InlineData ("简体中文", "一名幸存者被击毙了，剩余0名", "B 被 A 用AK47击毙了", "C 被淹死了")]
+	public void The_feed_stacks_messages_newest_at_the_bottom_and_drops_each_one_after_its_time (string language, string shot, string killed, string drowned)
 	{
 		World.BigWorld ();
 		Localization.language = language;
@@ -222,11 +223,11 @@ public class GasBombingFeedTests
 		HostFrames.RunSeconds (3f);
 		feed.AddNewBroadcastMessage (DeathCauses.AK47, "A", "B");
 		feed.AddNewBroadcastMessage (GameBroadcastEventType.SurvivorBeKilledWithGunDown, "B");
-		Assert.Equal (new[] { plane, "first", "B 被 A 用AK47击毙了", shot }, Feed ());
+		Assert.Equal (new[] { plane, "first", killed, shot }, Feed ());
 		Assert.Equal (new[] { 120f, 80f, 40f, 0f }, feed.GetComponentsInChildren<UILabel> ().Select (l => l.transform.localPosition.y));
 		HostFrames.RunSeconds (3.1f);
 		feed.AddNewBroadcastMessage (DeathCauses.Drowned, "-1", "C");
-		Assert.Equal (new[] { "B 被 A 用AK47击毙了", shot, "C 被淹死了" }, Feed ());
+		Assert.Equal (new[] { killed, shot, drowned }, Feed ());
 		Assert.Equal (new[] { 80f, 40f, 0f }, feed.GetComponentsInChildren<UILabel> ().Select (l => l.transform.localPosition.y));
 		World.NoErrors ();
 	}

@@ -307,7 +307,7 @@ public class MatchStartTests
 		Assert.Equal (plane.startPosition, plane.transform.position);
 		Assert.Equal (0, Sent ("RPCInitializedAirplane"));
 		float forcedAt = ((plane.startPosition - plane.endJumpPosition).magnitude - 250f) / plane.moveSpeed;
-		PhotonServer.DeliverRPC (plane.photonView, "RPCInitializedAirplane", 2, Time.time - (forcedAt - 1f));
+		PhotonServer.DeliverRPC (plane.photonView, "RPCInitializedAirplane", 2, (double)(Time.time - (forcedAt - 1f)));
 		HostFrames.RunSeconds (0.5f);
 		Assert.InRange ((plane.transform.position - plane.startPosition).magnitude / plane.moveSpeed, forcedAt - 0.55f, forcedAt - 0.45f);
 		Assert.True (me.onPlane);

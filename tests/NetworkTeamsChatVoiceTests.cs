@@ -143,8 +143,8 @@ public class NetworkTeamsChatVoiceTests
 		TeammateManager teammates = World.Find<TeammateManager> ("TeammateManager");
 		Assert.True (teammates.IsMyTeammate ("1") && teammates.IsMyTeammate ("2") && !teammates.IsMyTeammate ("3"));
 		Assert.Equal ("2|Player2", PlayerInformation.LastTeammate);
-		Assert.Equal (new[] { "你的队友 [ffff00]Player2 [ffffff]已经跳出飞机" }, World.Find<BroadcastSystem> ("BroadcastSystem")
-			.GetComponentsInChildren<UILabel> ().Select (l => l.text).Where (t => t.StartsWith ("你的队友")));
+		Assert.Equal (new[] { "Your teammate [ffff00]Player2 [ffffff]has jumped out of the plane" }, World.Find<BroadcastSystem> ("BroadcastSystem")
+			.GetComponentsInChildren<UILabel> ().Select (l => l.text).Where (t => t.StartsWith ("Your teammate")));
 		World.NoErrors ();
 	}
 
